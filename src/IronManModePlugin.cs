@@ -65,7 +65,7 @@ namespace Telretia.IronManMode
                 },
                 CurrentVersion) == -1)
                 {
-                    Log((object)("Mod MOD_NAME disabled, incompatible game version " + CurrentVersion), LogLevel.Error);
+                    Log((object)("Mod " + MODNAME + " disabled, incompatible game version " + CurrentVersion), LogLevel.Error);
                     return;
                 }
             }
