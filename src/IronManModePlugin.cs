@@ -43,7 +43,7 @@ namespace Telretia.IronManMode
             // This must follow the ConfigFile assignment above, because Init binds its entries to
             // that file.
             Configurator.Init();
-            if (Configurator.IronManModeConfig.IgnoreVersionCheck.Value)
+            if (!Configurator.IronManModeConfig.IgnoreVersionCheck.Value)
             {
                 string CurrentVersion = $"{Version.m_major}.{Version.m_minor}.{Version.m_patch}";
                 if (CurrentVersion.Contains("@"))

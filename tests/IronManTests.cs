@@ -71,11 +71,12 @@ public class IronManTests : IDisposable
     }
 
     [Theory]
-    [InlineData("0.148.6@x", true)]
-    [InlineData("0.148.8", false)]
-    public void VersionCheck_PatchesOnlyListedVersions(string version, bool patched)
+    [InlineData("0.148.6@x", false, true)]
+    [InlineData("0.148.8", false, false)]
+    [InlineData("0.148.8", true, true)]
+    public void VersionCheck_PatchesOnlyListedVersions_UnlessIgnored(string version, bool ignore, bool patched)
     {
-        Die("[IronManMode.General]\nIgnoreVersionCheck = true\n" + IronMan, version);
+        Die($"[IronManMode.General]\nIgnoreVersionCheck = {ignore}\n" + IronMan, version);
         Assert.Equal(patched, player.m_tombstone.Count == 0);
     }
 
