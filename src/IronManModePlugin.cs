@@ -54,7 +54,7 @@ namespace Telretia.IronManMode
                     CurrentVersion = CurrentVersion.Substring(CurrentVersion.IndexOf("@") + 1);
                     CurrentVersion = new string(CurrentVersion.Reverse().ToArray());
                 }
-                Log((object)("Game Version: " + CurrentVersion), LogLevel.Debug);
+                Log("Game Version: " + CurrentVersion, LogLevel.Debug);
                 // The match is exact. "0.148.8" or "0.148" fails, and returning here skips
                 // PatchAll, so no patch is applied.
                 if (Array.IndexOf(new string[]{
@@ -65,7 +65,7 @@ namespace Telretia.IronManMode
                 },
                 CurrentVersion) == -1)
                 {
-                    Log((object)("Mod " + MODNAME + " disabled, incompatible game version " + CurrentVersion), LogLevel.Error);
+                    Log("Mod " + MODNAME + " disabled, incompatible game version " + CurrentVersion, LogLevel.Error);
                     return;
                 }
             }
